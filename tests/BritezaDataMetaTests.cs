@@ -12,11 +12,11 @@ public class BritezaDataMetaTests
         readonly BritezaDataMetaAttrs<BritezaDataMetaAttr> attrs = new BritezaDataMetaAttrs<BritezaDataMetaAttr>();
         readonly MetaTables children = new MetaTables();
 
-        public MetaTable(String tableName, DataSet dataSet, params String[] displayNameAndType) : base(tableName)
+        public MetaTable(String tableName, DataSet dataSet, params (String DisplayName, String Type)[] attributes) : base(tableName)
         {
             ProcessDataSet = dataSet;
-            for (int i = 0; i < displayNameAndType.Length; i += 2)
-                attrs.Add(new BritezaDataMetaAttr { AttrName = displayNameAndType[i], AttrDisplayName = displayNameAndType[i], AttrType = displayNameAndType[i + 1] });
+            foreach (var (displayName, type) in attributes)
+                attrs.Add(new BritezaDataMetaAttr { AttrName = displayName, AttrDisplayName = displayName, AttrType = type });
         }
         public override BritezaDataMetaAttrs<BritezaDataMetaAttr> DataMetaAttrs => attrs;
         public override BritezaDataMetaTables<BritezaDataMetaTable> ChildMetaList => children;
@@ -39,7 +39,7 @@ public class BritezaDataMetaTests
     [Fact]
     public void CreateDataTable_AddsSystemThenUserColumns_AndRowsTakeTheDefaults()
     {
-        var table = new MetaTable("Main1", new DataSet(), "Code", "0", "Checked", "3");
+        var table = new MetaTable("Main1", new DataSet(), ("Code", "0"), ("Checked", "3"));
 
         Assert.Equal(1, table.CreateDataTable());
 
@@ -81,7 +81,7 @@ public class BritezaDataMetaTests
     [Fact]
     public void CreateDataTable_TypesUserColumnsByAttrType()
     {
-        var table = new MetaTable("Main1", new DataSet(), "T0", "0", "T1", "1", "T2", "2", "T3", "3", "Other", "9", "Empty", "");
+        var table = new MetaTable("Main1", new DataSet(), ("T0", "0"), ("T1", "1"), ("T2", "2"), ("T3", "3"), ("Other", "9"), ("Empty", ""));
         table.CreateDataTable();
 
         foreach (var name in new[] { "T0", "T1", "T2", "Other", "Empty" })
@@ -96,7 +96,7 @@ public class BritezaDataMetaTests
     [Fact]
     public void CreateDataTable_KeysOnObjId_CountsAttrs_AndThrowsWhenCalledAgain()
     {
-        var table = new MetaTable("Main1", new DataSet(), "A", "0", "B", "1", "C", "3");
+        var table = new MetaTable("Main1", new DataSet(), ("A", "0"), ("B", "1"), ("C", "3"));
         table.CreateDataTable();
 
         Assert.Equal("OBJ_ID", table.DtTable.PrimaryKey.Single().ColumnName);
@@ -108,7 +108,7 @@ public class BritezaDataMetaTests
     [Fact]
     public void BothMethods_ReturnZeroAndAddNothing_WithoutProcessDataSet()
     {
-        var table = new MetaTable("Main1", null, "A", "0");
+        var table = new MetaTable("Main1", null, ("A", "0"));
         var child = new MetaTable("Child1", null);
         table.ChildMetaList.Add(child);
 
