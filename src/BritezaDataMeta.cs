@@ -17,7 +17,7 @@ namespace DataModal
         {
         }
     }
-    public class BritezaDataMetaAttrs<T> : System.Collections.Generic.List<T>
+    public class BritezaDataMetaAttrs<T> : List<T>
         where T : BritezaDataMetaAttr, new()
     {
         public BritezaDataMetaAttrs()
@@ -41,12 +41,12 @@ namespace DataModal
         public String ClassID = "";
 
         //分录表头表名及类中存储参数,系统参数名：关键字，审核状态，作废状态
-        public System.String ParentClassName = "";
+        public String ParentClassName = "";
 
         //起票关联角色A名称，主要用于报销单和申请单 单据的关联，和供应商单据，多角色关联存储参数
-        public System.String RoleAClassName = "";
+        public String RoleAClassName = "";
         //单据审批，人员角色B名称
-        public System.String RoleBClassName = "";
+        public String RoleBClassName = "";
 
         public String LinkTabName = "";
         public String LinkClassName = "";
@@ -216,7 +216,7 @@ namespace DataModal
     /// 虽然暂时先在主题表加部分属性。这么做完全是为了减小程序改动量。具体属性如下：
     /// Main1表示主表，Child1表示子表；Child0表示单行随动。Obj1
     /// </summary>
-    public abstract class BritezaDataMetaTables<T> : System.Collections.Generic.List<T>
+    public abstract class BritezaDataMetaTables<T> : List<T>
         where T : BritezaDataMetaTable
     {
         protected BritezaDataMetaTables()
