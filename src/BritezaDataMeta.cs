@@ -26,7 +26,7 @@ namespace DataModal
     }
 
     //BritezaMetaDataObjects
-    public abstract class BritezaDataMetaTable //in DataSetObject config file only exist table.element column's infomation。
+    public abstract class BritezaDataMetaTable //in DataSetObject config file only exist table.element column's information。
     {
 
         public DataSet ProcessDataSet = null;
@@ -72,7 +72,7 @@ namespace DataModal
         }
         public abstract BritezaDataMetaTables<BritezaDataMetaTable> ChildMetaList { get; }
         /// <summary>
-        /// create this tbale datacolumns and some attrs like 系统表字段
+        /// create this table datacolumns and some attrs like 系统表字段
         /// </summary>
         /// <returns></returns>
         public int CreateDataTable()
